@@ -24,8 +24,23 @@ namespace V_Radio_II
                 is_Downloading = false;
             }
 
+            public Radiolist(Radiolist Other)
+            {
+                Name = Other.Name;
+                Source = Other.Source;
+                Station_List = new Station[Other.Station_List.Length];
+                for (int i = 0; i < Other.StationsCount; i++)
+                {
+                    Station_List[i] = new Station(Other.Station_List[i]);
+                }
+                StationsCount = Other.StationsCount;
+                is_Downloading = false;
+            }
+
             public void Load_Stations(string Path)
             {
+                StationsCount = 0;
+                Array.Clear(Station_List, 0, Station_List.Length);
                 if (!File.Exists(Path))
                 {
                     return;
@@ -59,7 +74,6 @@ namespace V_Radio_II
                                 }
                             }
                         }
-                        StationsCount = 0;
                     }
                 }
 

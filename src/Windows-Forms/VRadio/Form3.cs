@@ -6,6 +6,8 @@ using System.Drawing.Text;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
+using Radiolist = V_Radio_II.Form1.Radiolist;
+using TempStation = V_Radio_II.Station;
 
 namespace V_Radio_II
 {
@@ -712,6 +714,7 @@ namespace V_Radio_II
                 this.ActiveRadiolist = new Radiolist(this.RadioListBox.Text, "", 50);
                 this.ActiveRadiolist.Load_Stations("Stations/Radiolists/" + this.RadioListBox.Text + ".rls");
             }
+            this.Load_Statistics();
             for (int i = 0; i < this.ActiveRadiolist.StationsCount; i++)
             {
                 this.ActiveStationList.Items.Add(this.ActiveRadiolist.Station_List[i].Name);

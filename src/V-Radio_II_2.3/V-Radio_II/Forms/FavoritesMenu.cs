@@ -131,6 +131,10 @@ namespace V_Radio_II
                     {
                         Images.Images.Add(Favorite.Station_List[i].Name, new Bitmap(MyFolder + "Images/" + Favorite.Station_List[i].Name + ".png"));
                     }
+                    else if (Favorite.Station_List[i] != null)
+                    {
+                        Images.Images.Add(Favorite.Station_List[i].Name, MainForm.Make_Station_Image(Images.ImageSize, Favorite.Station_List[i].Name));
+                    }
                 }
 
                 Update_TrayList();
