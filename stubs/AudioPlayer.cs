@@ -16,18 +16,20 @@ namespace V_Radio_II
 
         public bool Play(string Url)
         {
-            Stop();
+            WebResponse NewResponse;
             try
             {
                 WebRequest Request = WebRequest.Create(Url);
                 Request.Timeout = 5000;
-                Response = Request.GetResponse();
+                NewResponse = Request.GetResponse();
             }
             catch (Exception)
             {
                 return false;
             }
 
+            Stop();
+            Response = NewResponse;
             Stream Input = Response.GetResponseStream();
             BytesRead = 0;
             new Thread(delegate()

@@ -86,6 +86,10 @@ namespace V_Radio_II
                 Rlist = NewRlist;
 
                 SelectedIndex = Get_Rlist_Index(Selected);
+                if (MainForm.Slider != null)
+                {
+                    MainForm.Slider.Load_Radiolist(SelectedIndex >= 0 ? Rlist[SelectedIndex] : null);
+                }
                 FirstIndexDisplayed = Math.Max(0, Math.Min(FirstIndexDisplayed, Rlist.Length - ShowingN));
                 Scroll_List(0);
             }

@@ -59,6 +59,10 @@ namespace V_Radio_II
                 {
                     return;
                 }
+                for (int j = 0; j < BoxN; j++)
+                {
+                    StationImage_MouseLeave(StationImage[j], null);
+                }
                 is_Mouse_Over[i] = true;
                 StationImage[i].Bounds = new Rectangle(StationImage[i].Left - (Big.Width - Small.Width) / 2, StationImage[i].Top - (Big.Height - Small.Height) / 2, Big.Width, Big.Height);
                 StationImage[i].BringToFront();
