@@ -91,6 +91,13 @@ namespace V_Radio_II.Tests
             }
         }
 
+        // Clicks an item of a context menu opened on Source, as a right click on Source does.
+        protected static void Click_Menu(ContextMenuStrip Menu, Control Source, int Item)
+        {
+            typeof(ContextMenuStrip).GetField("source_control", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Menu, Source);
+            Menu.Items[Item].PerformClick();
+        }
+
         protected static object Call(object Target, string Method, params object[] Args)
         {
             return Target.GetType().InvokeMember(Method, BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Target, Args);
