@@ -434,7 +434,7 @@ namespace V_Radio_II
 
             public override void SBar_MouseMove(object sender, MouseEventArgs e)
             {
-                if (!Mouse_Down || Favorite.StationsCount < FavBoxN)
+                if (!Mouse_Down || Favorite.StationsCount <= FavBoxN)
                 {
                     return;
                 }

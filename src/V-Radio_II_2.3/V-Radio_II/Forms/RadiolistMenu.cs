@@ -15,7 +15,7 @@ namespace V_Radio_II
 
             public override void SBar_MouseMove(object sender, MouseEventArgs e)
             {
-                if (!Mouse_Down || Rlist.Length < ShowingN)
+                if (!Mouse_Down || Rlist.Length <= ShowingN)
                 {
                     return;
                 }
