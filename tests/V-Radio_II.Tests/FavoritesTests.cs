@@ -87,8 +87,7 @@ namespace V_Radio_II.Tests
             Pane.SBar_MouseMove(Pane.SBar, new MouseEventArgs(MouseButtons.Left, 0, 1, Pane.BBar.Height / 2, 0));
             Assert.Equal(27, Pane.curPosition);
 
-            MainForm.ActiveStation = new Station("New", "s", "x", 0, TimeSpan.Zero);
-            Pane.FavoritesBox_MouseClick(Pane.FavoriteBox[8], LeftClick);
+            Assert.False(Pane.Add_Favorite(new Station("New", "s", "x", 0, TimeSpan.Zero), new Bitmap(8, 8)));
             Assert.Equal("Favorites are full. Cannot add more stations!", Messages.Last());
         }
     }

@@ -51,6 +51,7 @@ namespace V_Radio_II.Tests
         protected Form1 Start()
         {
             Form1 MainForm = new Form1();
+            MainForm.StatsTimer.Stop(); // tests tick it themselves
             MainForm.Show();
             Forms.Add(MainForm);
             Application.DoEvents();

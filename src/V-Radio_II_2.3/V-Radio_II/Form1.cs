@@ -499,6 +499,7 @@ namespace V_Radio_II
 
         private void Form1_FormClosed(object sender, FormClosedEventArgs e)
         {
+            StatsTimer.Stop();
             Player.Stop();
             TrayIcon.Visible = false;
             if (client != null)
