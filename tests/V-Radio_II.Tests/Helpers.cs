@@ -111,12 +111,12 @@ namespace V_Radio_II.Tests
 
         public void Dispose()
         {
-            Dismisser.Dispose();
             foreach (Form Open in Forms)
             {
                 Open.Close();
             }
             Application.DoEvents();
+            Dismisser.Dispose();
             Environment.CurrentDirectory = OldFolder;
             try
             {

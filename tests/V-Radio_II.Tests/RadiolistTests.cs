@@ -31,6 +31,8 @@ namespace V_Radio_II.Tests
             {
                 Write("Stations/Radiolists/List" + i + ".rls", Rlist("Station" + i));
             }
+            Directory.CreateDirectory("Stations/Images/List7");
+            new Bitmap(8, 8).Save("Stations/Images/List7/Station7.png", ImageFormat.Png);
             Form1 MainForm = Start();
             Form1.RadiolistMenu Pane = MainForm.RlistMenu;
             MainForm.Manager.Set_Pane(2);
