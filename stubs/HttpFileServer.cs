@@ -4,41 +4,21 @@
 // URLs that a proxy is sent, so http://www.stations.example/Stations/X.png is Stations/X.png.
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace Stubs
 {
-    public class HttpFileServer
+    public class HttpFileServer : LoopbackServer
     {
         private readonly string Folder;
-        private TcpListener Listener;
 
         public HttpFileServer(string folder)
         {
             Folder = Path.GetFullPath(folder);
         }
 
-        public int Start(int Port)
-        {
-            Listener = new TcpListener(IPAddress.Loopback, Port);
-            Listener.Start();
-            new Thread(Accept) { IsBackground = true }.Start();
-            return ((IPEndPoint)Listener.LocalEndpoint).Port;
-        }
-
-        private void Accept()
-        {
-            while (true)
-            {
-                TcpClient Client = Listener.AcceptTcpClient();
-                new Thread(() => Serve(Client)) { IsBackground = true }.Start();
-            }
-        }
-
-        private void Serve(TcpClient Client)
+        protected override void Serve(TcpClient Client)
         {
             using (Client)
             {

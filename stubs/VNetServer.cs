@@ -3,17 +3,14 @@
 // every radiolist it receives as NAME.rls in its folder, in V-Radio's .rls form.
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace Stubs
 {
-    public class VNetServer
+    public class VNetServer : LoopbackServer
     {
         private readonly string Folder;
-        private TcpListener Listener;
 
         public VNetServer(string folder)
         {
@@ -21,24 +18,7 @@ namespace Stubs
             Directory.CreateDirectory(Folder);
         }
 
-        public int Start(int Port)
-        {
-            Listener = new TcpListener(IPAddress.Loopback, Port);
-            Listener.Start();
-            new Thread(Accept) { IsBackground = true }.Start();
-            return ((IPEndPoint)Listener.LocalEndpoint).Port;
-        }
-
-        private void Accept()
-        {
-            while (true)
-            {
-                TcpClient Client = Listener.AcceptTcpClient();
-                new Thread(() => Serve(Client)) { IsBackground = true }.Start();
-            }
-        }
-
-        private void Serve(TcpClient Client)
+        protected override void Serve(TcpClient Client)
         {
             using (Client)
             {
