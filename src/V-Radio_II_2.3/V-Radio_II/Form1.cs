@@ -314,7 +314,7 @@ namespace V_Radio_II
             }
             if (File.Exists(ImagePath))
             {
-                using (Image FileImage = Load_Image(ImagePath))
+                using (Image FileImage = Image.FromFile(ImagePath))
                 {
                     return new Bitmap(FileImage, ImageSize);
                 }
@@ -380,24 +380,27 @@ namespace V_Radio_II
             }
             ActiveStation.PlayTime++;
             Save_Statistics(ActiveStation);
-            Update_Stars(ActiveStation, 0);
+            if (AutoRateStations)
+            {
+                Update_Stars(ActiveStation, 0);
+            }
         }
 
         public void Update_Stars(Station Stat, int Hovered)
         {
             int Filled = Hovered > 0 ? Hovered : (Stat == null ? 0 : Stat.Rating);
+            PointF[] Points = new PointF[10];
+            for (int j = 0; j < 10; j++)
+            {
+                double Angle = Math.PI * j / 5 - Math.PI / 2;
+                float Radius = j % 2 == 0 ? 9.5f : 4f;
+                Points[j] = new PointF(10 + Radius * (float)Math.Cos(Angle), 10 + Radius * (float)Math.Sin(Angle));
+            }
             for (int i = 0; i < Stars.Length; i++)
             {
                 Stars[i].Visible = Stat != null;
                 Image TempImage = new Bitmap(20, 20);
                 Graphics MyGraphics = Graphics.FromImage(TempImage);
-                PointF[] Points = new PointF[10];
-                for (int j = 0; j < 10; j++)
-                {
-                    double Angle = Math.PI * j / 5 - Math.PI / 2;
-                    float Radius = j % 2 == 0 ? 9.5f : 4f;
-                    Points[j] = new PointF(10 + Radius * (float)Math.Cos(Angle), 10 + Radius * (float)Math.Sin(Angle));
-                }
                 if (i < Filled)
                 {
                     MyGraphics.FillPolygon(Hovered > 0 ? Brushes.Orange : Brushes.Gold, Points);

@@ -60,7 +60,6 @@ namespace V_Radio_II
                 Create_Scroll_Bar(RlistBox[0].Top, RlistBox[ShowingN - 1].Bottom - RlistBox[0].Top, RlistBox[0].Right + 3);
 
                 Load_Rlists();
-                Update_Interface();
                 Hide_Pane();
             }
 
