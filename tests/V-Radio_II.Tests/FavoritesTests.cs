@@ -77,8 +77,12 @@ namespace V_Radio_II.Tests
             Pane.SBar_MouseMove(Pane.SBar, new MouseEventArgs(MouseButtons.Left, 0, 1, 30, 0));
             Assert.Equal(0, Pane.curPosition);
 
-            Write("Stations/Favorites/Favorites.rls", Rlist(Enumerable.Range(1, 50).Select(i => "F" + i).ToArray()));
+            Write("Stations/Favorites/Favorites.rls", Rlist(Enumerable.Range(1, 48).Select(i => "F" + i).ToArray()));
             Pane.Load_Favorites();
+            Assert.True(Pane.Add_Favorite(new Station("F49", "s", "x", 0, TimeSpan.Zero), new Bitmap(8, 8)));
+            Assert.Equal(42, Pane.curPosition);
+            Assert.True(Pane.Add_Favorite(new Station("F50", "s", "x", 0, TimeSpan.Zero), new Bitmap(8, 8)));
+            Pane.Scroll_List(20);
             Pane.Scroll_List(-1);
             Assert.Equal(3, Pane.curPosition);
             Pane.BBar_MouseClick(Pane.BBar, new MouseEventArgs(MouseButtons.Left, 1, 1, 0, 0));
@@ -86,8 +90,13 @@ namespace V_Radio_II.Tests
             Pane.PosY_Clicked = 0;
             Pane.SBar_MouseMove(Pane.SBar, new MouseEventArgs(MouseButtons.Left, 0, 1, Pane.BBar.Height / 2, 0));
             Assert.Equal(27, Pane.curPosition);
+            Pane.SBar_MouseMove(Pane.SBar, new MouseEventArgs(MouseButtons.Left, 0, 1, Pane.BBar.Height, 0));
+            Assert.Equal(42, Pane.curPosition);
 
-            Assert.False(Pane.Add_Favorite(new Station("New", "s", "x", 0, TimeSpan.Zero), new Bitmap(8, 8)));
+            MainForm.ActiveStation = new Station("New", "s", "x", 0, TimeSpan.Zero);
+            Pane.FavoritesBox_MouseEnter(Pane.FavoriteBox[8], EventArgs.Empty);
+            Assert.Equal("Add to Favorites: New", MainForm.InfoLabel.Text);
+            Pane.FavoritesBox_MouseClick(Pane.FavoriteBox[8], LeftClick);
             Assert.Equal("Favorites are full. Cannot add more stations!", Messages.Last());
         }
     }

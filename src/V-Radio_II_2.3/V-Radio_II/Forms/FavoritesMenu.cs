@@ -348,7 +348,7 @@ namespace V_Radio_II
 
                 Graphics MyGraphics = Graphics.FromImage(TempImage);
 
-                if (Favorite.Station_List[i + curPosition] != null)
+                if (i + curPosition < Favorite.Station_List.Length && Favorite.Station_List[i + curPosition] != null)
                 {
                     MyGraphics.DrawImage(Images.Images[Favorite.Station_List[i + curPosition].Name], 4, 4, 50, 50);
                     FavoriteBox[i].ContextMenuStrip = MainForm.FavoriteBoxMenu;                    
@@ -366,7 +366,7 @@ namespace V_Radio_II
 
                 if (is_Mouse_Over[i])
                 {
-                    if(Favorite.Station_List[i + curPosition] != null)
+                    if(i + curPosition < Favorite.Station_List.Length && Favorite.Station_List[i + curPosition] != null)
                     {
                         MainForm.Set_Info((i + curPosition + 1) + "/" + Favorite.StationsCount, InfoStyle.ListenTo, 
                             Favorite.Station_List[i + curPosition]);
@@ -386,7 +386,7 @@ namespace V_Radio_II
                 }
 
                 int storsel = Get_FavBoxI(sender);
-                if (storsel >= 0 && Favorite.Station_List[storsel + curPosition] != null)
+                if (storsel >= 0 && storsel + curPosition < Favorite.Station_List.Length && Favorite.Station_List[storsel + curPosition] != null)
                 {
                     MainForm.Choose_Station(storsel + curPosition, Favorite.Station_List[storsel + curPosition].Name, true);
                     return;
