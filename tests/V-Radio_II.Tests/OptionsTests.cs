@@ -67,6 +67,10 @@ namespace V_Radio_II.Tests
             Assert.True(File.Exists("Stations/Statistics/Alpha2.txt"));
             Assert.True(File.Exists("Stations/Images/Rock/Alpha2.png"));
             Assert.False(File.Exists("Stations/Images/Rock/Alpha.png"));
+            new Bitmap(4, 4).Save("Picked.png", ImageFormat.Png);
+            Field<PictureBox>(Options, "AStatImage").ImageLocation = "Picked.png";
+            Call(Options, "ApplyAStatChanges_Click", null, null);
+            Assert.Equal(File.ReadAllBytes("Picked.png"), File.ReadAllBytes("Stations/Images/Rock/Alpha2.png"));
 
             Options.ActiveStationList.SelectedIndex = -1;
             Edit("Gamma", "s3", "w", "AddNewAStation_Click");

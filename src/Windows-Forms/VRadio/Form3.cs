@@ -929,7 +929,7 @@ namespace V_Radio_II
                         File.Move(text2, text + this.AStatName.Text + "oldpic.png");
                         if (File.Exists(this.AStatImage.ImageLocation))
                         {
-                            File.Move(this.AStatImage.ImageLocation, text2);
+                            File.Copy(this.AStatImage.ImageLocation, text2);
                         }
                         else
                         {
@@ -982,9 +982,13 @@ namespace V_Radio_II
             openFileDialog.ShowDialog();
             if (openFileDialog.FileName != "")
             {
-                this.AStatImage.Image = Image.FromFile(openFileDialog.FileName);
+                using (Image image = Image.FromFile(openFileDialog.FileName))
+                {
+                    this.AStatImage.Image = new Bitmap(image);
+                }
                 this.AStatImage.ImageLocation = openFileDialog.FileName;
             }
+            openFileDialog.Dispose();
             this.Check_Text_Change();
         }
 
@@ -1224,7 +1228,7 @@ namespace V_Radio_II
             for (int i = 0; i < this.ActiveRadiolist.StationsCount; i++)
             {
                 string text = "";
-                for (int j = this.ActiveRadiolist.Station_List[i].Name.Length - 1; j > 1; j--)
+                for (int j = this.ActiveRadiolist.Station_List[i].Name.Length - 1; j >= 0; j--)
                 {
                     char c = this.ActiveRadiolist.Station_List[i].Name[j];
                     if ((c < '0' || c > '9') && c != '.')

@@ -36,6 +36,8 @@ namespace V_Radio_II {
         public void Update_Panel() {
             int rI = Math.Min(SettingsForm.MainForm.VNetData.RecentlyAddedRlist.Length, RecentlyAddedRlistN);
             int dI = Math.Min(SettingsForm.MainForm.VNetData.MostDownloadedRlist.Length, MostDownloadedN);
+            foreach (Label L in RecentlyAddedRlist) L.Text = "";
+            foreach (Label L in MostDownloaded) L.Text = "";
 
             for (int i = 0; i < rI; ++i) if (SettingsForm.MainForm.VNetData.RecentlyAddedRlist[i] != null)
                     RecentlyAddedRlist[i].Text = SettingsForm.MainForm.VNetData.RecentlyAddedRlist[i];
