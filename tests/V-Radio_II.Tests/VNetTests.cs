@@ -2,6 +2,8 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 
 namespace V_Radio_II.Tests
@@ -20,10 +22,14 @@ namespace V_Radio_II.Tests
             Assert.Equal("You are not connected to the V-Net!", Messages.Last());
 
             int VNetPort = Convert.ToInt32(ConfigurationManager.OpenExeConfiguration(typeof(Form1).Assembly.Location).AppSettings.Settings["VNetPort"].Value);
-            new Stubs.VNetServer("VNet").Start(VNetPort);
+            TcpListener Dropped = new TcpListener(IPAddress.Loopback, VNetPort);
+            Dropped.Start();
             File.WriteAllText("Settings/Settings.ini", "[Auto Connect]\nTrue\n");
             Form1 MainForm = Start();
             Assert.True(MainForm.client.Connected);
+            Dropped.AcceptTcpClient().Close();
+            Dropped.Stop();
+            new Stubs.VNetServer("VNet").Start(VNetPort);
 
             Options = new Form3(MainForm);
             Options.Show();

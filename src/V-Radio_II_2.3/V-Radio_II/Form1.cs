@@ -298,6 +298,16 @@ namespace V_Radio_II
             }
         }
 
+        public static void Set_Image(PictureBox Box, Image NewImage)
+        {
+            Image OldImage = Box.Image;
+            Box.Image = NewImage;
+            if (OldImage != null)
+            {
+                OldImage.Dispose();
+            }
+        }
+
         public Image Make_Station_Image(Size ImageSize, string Name)
         {
             string ImagePath = "Stations/Favorites/Images/" + Name + ".png";
@@ -329,6 +339,8 @@ namespace V_Radio_II
             Format.LineAlignment = StringAlignment.Center;
             MyGraphics.DrawString(Name, new Font("Verdana", ImageSize.Height / 7, FontStyle.Bold, GraphicsUnit.Pixel), Brushes.White,
                 new RectangleF(2, 2, ImageSize.Width - 4, ImageSize.Height - 4), Format);
+            MyGraphics.Dispose();
+            Format.Dispose();
             return TempImage;
         }
 
@@ -406,7 +418,8 @@ namespace V_Radio_II
                     MyGraphics.FillPolygon(Hovered > 0 ? Brushes.Orange : Brushes.Gold, Points);
                 }
                 MyGraphics.DrawPolygon(Pens.Gray, Points);
-                Stars[i].Image = TempImage;
+                MyGraphics.Dispose();
+                Set_Image(Stars[i], TempImage);
             }
         }
 
@@ -475,6 +488,10 @@ namespace V_Radio_II
 
         public void Connect_VNet()
         {
+            if (client != null)
+            {
+                client.Close();
+            }
             try
             {
                 KeyValueConfigurationCollection Settings = ConfigurationManager.OpenExeConfiguration(typeof(Form1).Assembly.Location).AppSettings.Settings;
@@ -488,7 +505,7 @@ namespace V_Radio_II
 
         public bool is_Connected()
         {
-            if (client == null || !client.Connected)
+            if (client == null || !client.Connected || (client.Client.Poll(0, SelectMode.SelectRead) && client.Client.Available == 0))
             {
                 Connect_VNet();
             }

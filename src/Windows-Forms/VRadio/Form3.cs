@@ -982,10 +982,7 @@ namespace V_Radio_II
             openFileDialog.ShowDialog();
             if (openFileDialog.FileName != "")
             {
-                using (Image image = Image.FromFile(openFileDialog.FileName))
-                {
-                    this.AStatImage.Image = new Bitmap(image);
-                }
+                this.AStatImage.Image = Form1.Load_Image(openFileDialog.FileName);
                 this.AStatImage.ImageLocation = openFileDialog.FileName;
             }
             openFileDialog.Dispose();

@@ -129,7 +129,7 @@ namespace V_Radio_II
                 {
                     if (Favorite.Station_List[i] != null && File.Exists(MyFolder + "Images/" + Favorite.Station_List[i].Name + ".png"))
                     {
-                        Images.Images.Add(Favorite.Station_List[i].Name, new Bitmap(MyFolder + "Images/" + Favorite.Station_List[i].Name + ".png"));
+                        Images.Images.Add(Favorite.Station_List[i].Name, Load_Image(MyFolder + "Images/" + Favorite.Station_List[i].Name + ".png"));
                     }
                     else if (Favorite.Station_List[i] != null)
                     {
@@ -165,7 +165,7 @@ namespace V_Radio_II
                         File.Delete(FavoritesFolder + Favorite.Station_List[i].Name + ".png");
                         StationImage.Save(FavoritesFolder + NewFavorite.Name + ".png");
 
-                        Images.Images.Add(Favorite.Station_List[i].Name, new Bitmap(FavoritesFolder + Favorite.Station_List[i].Name + ".png"));
+                        Images.Images.Add(Favorite.Station_List[i].Name, Load_Image(FavoritesFolder + Favorite.Station_List[i].Name + ".png"));
 
                         Save_Favorites();
 
@@ -201,12 +201,13 @@ namespace V_Radio_II
                                 {
                                     File.Delete(OldImage);
                                 }
+                                Images.Images.RemoveByKey(Favorite.Station_List[i].Name);
                                 Favorite.Station_List[i] = new Station(NewFavorite);
 
                                 File.Delete(FavoritesFolder + Favorite.Station_List[i].Name + ".png");
                                 StationImage.Save(FavoritesFolder + NewFavorite.Name + ".png");
 
-                                Images.Images.Add(Favorite.Station_List[i].Name, new Bitmap(FavoritesFolder + Favorite.Station_List[i].Name + ".png"));
+                                Images.Images.Add(Favorite.Station_List[i].Name, Load_Image(FavoritesFolder + Favorite.Station_List[i].Name + ".png"));
                                 Save_Favorites();
 
                                 curPosition = i / 3 * 3;
@@ -291,7 +292,8 @@ namespace V_Radio_II
                 }
                 MyGraphics.FillRectangle(new SolidBrush(Color.FromArgb(opacity, 90, 95, 140)), 0, 0, TempImage.Width, TempImage.Height);
                 MyGraphics.DrawRectangle(new Pen(new SolidBrush(Color.FromArgb(255, 210, 210, 210))), 0, 0, TempImage.Width - 1, TempImage.Height - 1);
-                BBar.Image = TempImage;
+                MyGraphics.Dispose();
+                Set_Image(BBar, TempImage);
 
                 int SBar_Height = (BBar.Height - 2) * (FavBoxN / 3) / Math.Max((Favorite.StationsCount + 2) / 3, FavBoxN / 3);
 
@@ -304,7 +306,8 @@ namespace V_Radio_II
                 }
                 MyGraphics.FillRectangle(new SolidBrush(Color.FromArgb(opacity, Color.Silver)), 0, 0, TempImage.Width, TempImage.Height);
                 MyGraphics.DrawRectangle(new Pen(new SolidBrush(Color.FromArgb(100, 80, 70, 110))), 0, 0, TempImage.Width - 1, TempImage.Height - 1);
-                SBar.Image = TempImage;
+                MyGraphics.Dispose();
+                Set_Image(SBar, TempImage);
 
                 SBar.BringToFront();
             }
@@ -362,7 +365,8 @@ namespace V_Radio_II
                     FavoriteBox[i].ContextMenuStrip = null;
                 }
 
-                FavoriteBox[i].Image = TempImage;
+                MyGraphics.Dispose();
+                Set_Image(FavoriteBox[i], TempImage);
 
                 if (is_Mouse_Over[i])
                 {

@@ -94,7 +94,8 @@ namespace V_Radio_II
                     MyGraphics.FillRectangle(new SolidBrush(Color.FromArgb(255, Color.Black)), 0, 0, TempImage.Width, TempImage.Height);
                     MyFont = new Font("Verdana", 12, FontStyle.Bold, GraphicsUnit.Pixel);
                     MyGraphics.DrawString("History is empty!", MyFont, new SolidBrush(Color.FromArgb(255, Color.IndianRed)), 42, TempImage.Height / 2);
-                    HistoryBox[0].Image = TempImage;
+                    MyGraphics.Dispose();
+                    Set_Image(HistoryBox[0], TempImage);
                     return;
                 }
 
@@ -133,8 +134,9 @@ namespace V_Radio_II
                         MyBrush = new SolidBrush(Color.FromArgb(255, 65, 105, 225));
                         MyFont = new Font("Verdana", 12, FontStyle.Bold, GraphicsUnit.Pixel);
                         MyGraphics.DrawString(Get_Time(ListenTime[i]), MyFont, MyBrush, 61, 37);
+                        MyGraphics.Dispose();
 
-                        HistoryBox[i].Image = TempImage;
+                        Set_Image(HistoryBox[i], TempImage);
                     }
                 }
             }
@@ -142,11 +144,11 @@ namespace V_Radio_II
             private string Get_Time(DateTime StationTime)
             {
                 string Date = "";
-                if (StationTime.DayOfYear == DateTime.Now.DayOfYear)
+                if (StationTime.Date == DateTime.Now.Date)
                 {
                     Date += "Today @ ";
                 }
-                else if (StationTime.DayOfYear == DateTime.Now.DayOfYear - 1)
+                else if (StationTime.Date == DateTime.Now.Date.AddDays(-1))
                 {
                     Date += "Yesterday @ ";
                 }

@@ -104,13 +104,15 @@ namespace V_Radio_II
                 Graphics MyGraphics = Graphics.FromImage(TempImage);
                 MyGraphics.FillRectangle(new SolidBrush(Color.FromArgb(BBar_is_Mouse_Over ? 150 : 120, 90, 95, 140)), 0, 0, TempImage.Width, TempImage.Height);
                 MyGraphics.DrawRectangle(new Pen(Color.FromArgb(255, 210, 210, 210)), 0, 0, TempImage.Width - 1, TempImage.Height - 1);
-                BBar.Image = TempImage;
+                MyGraphics.Dispose();
+                Set_Image(BBar, TempImage);
 
                 TempImage = new Bitmap(BBar_Size.Width - 2, (BBar.Height - 2) * ShowingN / Math.Max(Rlist.Length, ShowingN));
                 MyGraphics = Graphics.FromImage(TempImage);
                 MyGraphics.FillRectangle(new SolidBrush(Color.FromArgb(SBar_is_Mouse_Over ? 230 : 200, Color.Silver)), 0, 0, TempImage.Width, TempImage.Height);
                 MyGraphics.DrawRectangle(new Pen(Color.FromArgb(100, 80, 70, 110)), 0, 0, TempImage.Width - 1, TempImage.Height - 1);
-                SBar.Image = TempImage;
+                MyGraphics.Dispose();
+                Set_Image(SBar, TempImage);
 
                 SBar.BringToFront();
             }
@@ -143,7 +145,8 @@ namespace V_Radio_II
                     MyGraphics.DrawString("No radiolists!", new Font("Verdana", 12, FontStyle.Bold, GraphicsUnit.Pixel), Brushes.IndianRed, 40, 8);
                 }
 
-                RlistBox[Position].Image = TempImage;
+                MyGraphics.Dispose();
+                Set_Image(RlistBox[Position], TempImage);
             }
 
             public void Choose_Radiolist(int Index, bool Download)

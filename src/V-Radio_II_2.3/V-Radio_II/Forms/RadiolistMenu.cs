@@ -136,6 +136,7 @@ namespace V_Radio_II
 
             private void Downloader_DownloadDataCompleted(object sender, DownloadDataCompletedEventArgs e)
             {
+                (sender as WebClient).Dispose();
                 StateMutex.WaitOne();
                 ((StateArgs)e.UserState).Rlist.Remaining_Images--;
                 StateMutex.ReleaseMutex();
