@@ -1541,6 +1541,7 @@ namespace V_Radio_II
             this.TrackStatsonMute.Checked = false;
             this.AutoRate.Checked = false;
             this.AutoConnect2Vnet.Checked = true;
+            this.ShowInTaskbar.Checked = false;
         }
 
         private void AddRlistButton_Click(object sender, EventArgs e)
