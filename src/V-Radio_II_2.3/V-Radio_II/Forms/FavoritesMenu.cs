@@ -389,10 +389,10 @@ namespace V_Radio_II
                     return;
                 }
 
-                int storsel = Get_FavBoxI(sender);
-                if (storsel >= 0 && storsel + curPosition < Favorite.Station_List.Length && Favorite.Station_List[storsel + curPosition] != null)
+                int BoxIndex = Get_FavBoxI(sender);
+                if (BoxIndex >= 0 && BoxIndex + curPosition < Favorite.Station_List.Length && Favorite.Station_List[BoxIndex + curPosition] != null)
                 {
-                    MainForm.Choose_Station(storsel + curPosition, Favorite.Station_List[storsel + curPosition].Name, true);
+                    MainForm.Choose_Station(BoxIndex + curPosition, Favorite.Station_List[BoxIndex + curPosition].Name, true);
                     return;
                 }
 

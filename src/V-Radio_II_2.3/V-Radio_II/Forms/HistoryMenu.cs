@@ -115,19 +115,19 @@ namespace V_Radio_II
                         MyGraphics.DrawImage(Images.Images[Stat[i].Name], 2, 2, 54, 54);
 
                         SolidBrush MyBrush = new SolidBrush(Color.FromArgb(255, 255, 255));
-                        int i2 = 15;
+                        int FontSize = 15;
                         do
                         {
-                            MyFont = new Font("Verdana", i2--, FontStyle.Bold, GraphicsUnit.Pixel);
+                            MyFont = new Font("Verdana", FontSize--, FontStyle.Bold, GraphicsUnit.Pixel);
                         } while (MyGraphics.MeasureString(Stat[i].Name, MyFont).Width > TempImage.Width - 58);
                         MyGraphics.DrawString(Stat[i].Name, MyFont, MyBrush, 60, 4);
 
                         MyBrush = new SolidBrush(Color.FromArgb(255, 255, 0));
                         string Text = MainForm.Get_PTime(Stat[i].PlayTime, Stat[i].Hits);
-                        i2 = 11;
+                        FontSize = 11;
                         do
                         {
-                            MyFont = new Font("Verdana", i2--, FontStyle.Regular, GraphicsUnit.Pixel);
+                            MyFont = new Font("Verdana", FontSize--, FontStyle.Regular, GraphicsUnit.Pixel);
                         } while (MyGraphics.MeasureString(Text, MyFont).Width > TempImage.Width - 61);
                         MyGraphics.DrawString(Text, MyFont, MyBrush, 61, 22);
 

@@ -42,16 +42,16 @@ namespace V_Radio_II
 
             public int Get_Rlist_Index(string RlistName)
             {
-                int i2 = -1;
+                int Index = -1;
                 for (int i = 0; i < Rlist.Length; i++)
                 {
                     if (Rlist[i].Name == RlistName)
                     {
-                        i2 = i;
+                        Index = i;
                         break;
                     }
                 }
-                return i2;
+                return Index;
             }
 
             public void ImageDownloader_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
