@@ -7,7 +7,6 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using Radiolist = V_Radio_II.Form1.Radiolist;
-using TempStation = V_Radio_II.Station;
 
 namespace V_Radio_II
 {
@@ -130,7 +129,7 @@ namespace V_Radio_II
 
         public Radiolist FavoriteRadiolist;
 
-        public TempStation Temp;
+        public Station Temp;
 
         public string TypeofLastRequest = "Station";
 
@@ -693,8 +692,7 @@ namespace V_Radio_II
                 Directory.CreateDirectory("Stations/Radiolists/");
             }
             string[] files = Directory.GetFiles("Stations/Radiolists/", "*.rls");
-            int num = files.Length;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < files.Length; i++)
             {
                 string fileName = Path.GetFileName(files[i]);
                 this.RadioListBox.Items.Add(fileName.Substring(0, fileName.Length - 4));
@@ -734,21 +732,21 @@ namespace V_Radio_II
                 Station station = this.ActiveRadiolist.Station_List[this.ActiveStationList.SelectedIndex];
                 if (station != null && (station.Name != this.AStatName.Text || station.Stream != this.AStatStream.Text || station.Website != this.AStatURL.Text))
                 {
-                    bool flag = true;
+                    bool hasChanges = true;
                     for (int i = 0; i < this.ActiveStationList.Items.Count; i++)
                     {
                         if (this.ActiveRadiolist.Name != this.ListofAStation)
                         {
-                            flag = false;
+                            hasChanges = false;
                             break;
                         }
                         if (this.AStatName.Text == this.ActiveRadiolist.Station_List[i].Name && this.AStatStream.Text == this.ActiveRadiolist.Station_List[i].Stream && this.AStatURL.Text == this.ActiveRadiolist.Station_List[i].Website)
                         {
-                            flag = false;
+                            hasChanges = false;
                             break;
                         }
                     }
-                    if (flag)
+                    if (hasChanges)
                     {
                         DialogResult dialogResult = MessageBox.Show("Discard current changes?", "V-Radio", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                         if (dialogResult == DialogResult.No)
@@ -762,19 +760,19 @@ namespace V_Radio_II
             }
             this.Check_Up_Down_A_Buttons();
             int selectedIndex = this.ActiveStationList.SelectedIndex;
-            string text;
+            string imageFolder;
             if (this.RadioListBox.SelectedIndex == 0)
             {
-                text = "Stations/Favorites/Images";
+                imageFolder = "Stations/Favorites/Images";
             }
             else
             {
-                text = "Stations/Images/" + this.RadioListBox.Text;
+                imageFolder = "Stations/Images/" + this.RadioListBox.Text;
             }
-            string text2 = text + "/" + this.ActiveRadiolist.Station_List[selectedIndex].Name + ".png";
-            if (Directory.Exists(text) && File.Exists(text2))
+            string imagePath = imageFolder + "/" + this.ActiveRadiolist.Station_List[selectedIndex].Name + ".png";
+            if (Directory.Exists(imageFolder) && File.Exists(imagePath))
             {
-                this.AStatImage.ImageLocation = text2;
+                this.AStatImage.ImageLocation = imagePath;
             }
             else
             {
@@ -827,21 +825,21 @@ namespace V_Radio_II
                 this.DeleteAStation.Enabled = false;
                 return;
             }
-            string text;
+            string imageFolder;
             if (this.RadioListBox.SelectedIndex == 0)
             {
-                text = "Stations/Favorites/Images/";
+                imageFolder = "Stations/Favorites/Images/";
             }
             else
             {
-                text = "Stations/Images/" + this.RadioListBox.Text + "/";
+                imageFolder = "Stations/Images/" + this.RadioListBox.Text + "/";
             }
-            string text2 = text + this.ActiveRadiolist.Station_List[selectedIndex].Name + ".png";
-            if (!Directory.Exists(text))
+            string imagePath = imageFolder + this.ActiveRadiolist.Station_List[selectedIndex].Name + ".png";
+            if (!Directory.Exists(imageFolder))
             {
-                Directory.CreateDirectory(text);
+                Directory.CreateDirectory(imageFolder);
             }
-            if (this.AStatName.Text != this.ActiveRadiolist.Station_List[selectedIndex].Name || this.AStatStream.Text != this.ActiveRadiolist.Station_List[selectedIndex].Stream || this.AStatURL.Text != this.ActiveRadiolist.Station_List[selectedIndex].Website || (this.AStatImage.ImageLocation != text2 && File.Exists(text2)) || (this.AStatImage.ImageLocation != "" && !File.Exists(text2)))
+            if (this.AStatName.Text != this.ActiveRadiolist.Station_List[selectedIndex].Name || this.AStatStream.Text != this.ActiveRadiolist.Station_List[selectedIndex].Stream || this.AStatURL.Text != this.ActiveRadiolist.Station_List[selectedIndex].Website || (this.AStatImage.ImageLocation != imagePath && File.Exists(imagePath)) || (this.AStatImage.ImageLocation != "" && !File.Exists(imagePath)))
             {
                 this.ApplyAStatChanges.Enabled = true;
                 this.AddNewAStation.Enabled = true;
@@ -861,18 +859,18 @@ namespace V_Radio_II
                 MessageBox.Show("Name and Stream Fields cannot be empty!", "V-Radio", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return false;
             }
-            string text = this.AStatName.Text + this.AStatStream.Text + this.AStatURL.Text;
-            int num = 0;
+            string fields = this.AStatName.Text + this.AStatStream.Text + this.AStatURL.Text;
+            int position = 0;
             do
             {
-                if (text[num] == ',' || text[num] == '&' || text[num] == '[')
+                if (fields[position] == ',' || fields[position] == '&' || fields[position] == '[')
                 {
                     MessageBox.Show("Name, Stream and URL cannot contain the characters: ',' '&' '['", "V-Radio", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return false;
                 }
-                num++;
+                position++;
             }
-            while (num < text.Length);
+            while (position < fields.Length);
             for (int i = 0; i < this.ActiveStationList.Items.Count; i++)
             {
                 if (this.ActiveRadiolist.Station_List[i].Name == this.AStatName.Text || this.ActiveRadiolist.Station_List[i].Stream == this.AStatStream.Text)
@@ -904,56 +902,56 @@ namespace V_Radio_II
                         return;
                     }
                 }
-                string text;
+                string imageFolder;
                 if (this.RadioListBox.SelectedIndex == 0)
                 {
-                    text = "Stations/Favorites/Images/";
+                    imageFolder = "Stations/Favorites/Images/";
                 }
                 else
                 {
-                    text = "Stations/Images/" + this.RadioListBox.Text + "/";
+                    imageFolder = "Stations/Images/" + this.RadioListBox.Text + "/";
                 }
-                string text2 = text + this.AStatName.Text + ".png";
-                if (!Directory.Exists(text))
+                string imagePath = imageFolder + this.AStatName.Text + ".png";
+                if (!Directory.Exists(imageFolder))
                 {
-                    Directory.CreateDirectory(text);
+                    Directory.CreateDirectory(imageFolder);
                 }
-                if (File.Exists(text2))
+                if (File.Exists(imagePath))
                 {
-                    if (this.AStatImage.ImageLocation != "" && text2 != this.AStatImage.ImageLocation)
+                    if (this.AStatImage.ImageLocation != "" && imagePath != this.AStatImage.ImageLocation)
                     {
-                        if (File.Exists(text + this.AStatName.Text + "oldpic.png"))
+                        if (File.Exists(imageFolder + this.AStatName.Text + "oldpic.png"))
                         {
-                            File.Delete(text + this.AStatName.Text + "oldpic.png");
+                            File.Delete(imageFolder + this.AStatName.Text + "oldpic.png");
                         }
-                        File.Move(text2, text + this.AStatName.Text + "oldpic.png");
+                        File.Move(imagePath, imageFolder + this.AStatName.Text + "oldpic.png");
                         if (File.Exists(this.AStatImage.ImageLocation))
                         {
-                            File.Copy(this.AStatImage.ImageLocation, text2);
+                            File.Copy(this.AStatImage.ImageLocation, imagePath);
                         }
                         else
                         {
-                            File.Move(text + this.AStatName.Text + "oldpic.png", text2);
+                            File.Move(imageFolder + this.AStatName.Text + "oldpic.png", imagePath);
                         }
                     }
                     else if (this.AStatImage.ImageLocation == "")
                     {
-                        if (File.Exists(text + this.AStatName.Text + "oldpic.png"))
+                        if (File.Exists(imageFolder + this.AStatName.Text + "oldpic.png"))
                         {
-                            File.Delete(text + this.AStatName.Text + "oldpic.png");
+                            File.Delete(imageFolder + this.AStatName.Text + "oldpic.png");
                         }
-                        File.Move(text2, text + this.AStatName.Text + "oldpic.png");
+                        File.Move(imagePath, imageFolder + this.AStatName.Text + "oldpic.png");
                     }
                 }
                 else if (this.AStatImage.ImageLocation != "")
                 {
                     if (File.Exists(this.AStatImage.ImageLocation))
                     {
-                        File.Copy(this.AStatImage.ImageLocation, text2);
+                        File.Copy(this.AStatImage.ImageLocation, imagePath);
                     }
                     if (this.ActiveRadiolist.Station_List[selectedIndex].Name != this.AStatName.Text)
                     {
-                        File.Delete(text + this.ActiveRadiolist.Station_List[selectedIndex].Name + ".png");
+                        File.Delete(imageFolder + this.ActiveRadiolist.Station_List[selectedIndex].Name + ".png");
                     }
                 }
                 this.ActiveRadiolist.Station_List[selectedIndex].Name = this.AStatName.Text;
@@ -967,8 +965,8 @@ namespace V_Radio_II
             }
             catch
             {
-                DialogResult dialogResult2 = MessageBox.Show("Failed to Apply Changes! Try Again!", "V-Radio", MessageBoxButtons.RetryCancel, MessageBoxIcon.Exclamation);
-                if (dialogResult2 == DialogResult.Retry)
+                DialogResult dialogResult = MessageBox.Show("Failed to Apply Changes! Try Again!", "V-Radio", MessageBoxButtons.RetryCancel, MessageBoxIcon.Exclamation);
+                if (dialogResult == DialogResult.Retry)
                 {
                     this.ApplyAStatChanges_Click(sender, e);
                 }
@@ -1013,19 +1011,19 @@ namespace V_Radio_II
             {
                 return;
             }
-            string text;
+            string imageFolder;
             if (this.RadioListBox.SelectedIndex == 0)
             {
-                text = "Stations/Favorites/Images";
+                imageFolder = "Stations/Favorites/Images";
             }
             else
             {
-                text = "Stations/Images/" + this.RadioListBox.Text;
+                imageFolder = "Stations/Images/" + this.RadioListBox.Text;
             }
-            string text2 = text + "/" + this.ActiveRadiolist.Station_List[this.ActiveStationList.SelectedIndex].Name + ".png";
-            if (Directory.Exists(text) && File.Exists(text2))
+            string imagePath = imageFolder + "/" + this.ActiveRadiolist.Station_List[this.ActiveStationList.SelectedIndex].Name + ".png";
+            if (Directory.Exists(imageFolder) && File.Exists(imagePath))
             {
-                this.AStatImage.ImageLocation = text2;
+                this.AStatImage.ImageLocation = imagePath;
             }
             else
             {
@@ -1053,32 +1051,32 @@ namespace V_Radio_II
                 return;
             }
             this.ActiveRadiolist.Station_List[this.ActiveStationList.Items.Count] = new Station(this.AStatName.Text, this.AStatStream.Text, this.AStatURL.Text, 0, 0, 0, this.AStatName.Text);
-            string text;
+            string imageFolder;
             if (this.RadioListBox.SelectedIndex == 0)
             {
-                text = "Stations/Favorites/Images/";
+                imageFolder = "Stations/Favorites/Images/";
             }
             else
             {
-                text = "Stations/Images/" + this.RadioListBox.Text + "/";
+                imageFolder = "Stations/Images/" + this.RadioListBox.Text + "/";
             }
-            string text2 = text + this.AStatName.Text + ".png";
-            string text3 = text + this.AStatName.Text + "oldpic.png";
-            if (!Directory.Exists(text))
+            string imagePath = imageFolder + this.AStatName.Text + ".png";
+            string oldImagePath = imageFolder + this.AStatName.Text + "oldpic.png";
+            if (!Directory.Exists(imageFolder))
             {
-                Directory.CreateDirectory(text);
+                Directory.CreateDirectory(imageFolder);
             }
-            if (File.Exists(text2))
+            if (File.Exists(imagePath))
             {
-                if (File.Exists(text3))
+                if (File.Exists(oldImagePath))
                 {
-                    File.Delete(text3);
+                    File.Delete(oldImagePath);
                 }
-                File.Move(text2, text3);
+                File.Move(imagePath, oldImagePath);
             }
             if (File.Exists(this.AStatImage.ImageLocation))
             {
-                File.Copy(this.AStatImage.ImageLocation, text2);
+                File.Copy(this.AStatImage.ImageLocation, imagePath);
             }
             this.ActiveRadiolist.StationsCount++;
             this.ActiveStationList.Items.Add(this.AStatName.Text);
@@ -1089,27 +1087,20 @@ namespace V_Radio_II
 
         private void Save_Radiolist(Radiolist SavingRlist = null)
         {
-            string text;
+            string folder;
             if (this.RadioListBox.SelectedIndex == 0)
             {
-                text = "Stations/Favorites/";
+                folder = "Stations/Favorites/";
             }
             else
             {
-                text = "Stations/Radiolists/";
+                folder = "Stations/Radiolists/";
             }
-            TextWriter textWriter = new StreamWriter(text + SavingRlist.Name + ".rls");
+            TextWriter textWriter = new StreamWriter(folder + SavingRlist.Name + ".rls");
             textWriter.WriteLine("[stations]");
             for (int i = 0; i < SavingRlist.StationsCount; i++)
             {
-                textWriter.WriteLine(string.Concat(new string[]
-				{
-					SavingRlist.Station_List[i].Name,
-					",",
-					SavingRlist.Station_List[i].Stream,
-					",",
-					SavingRlist.Station_List[i].Website
-				}));
+                textWriter.WriteLine(SavingRlist.Station_List[i].Name + "," + SavingRlist.Station_List[i].Stream + "," + SavingRlist.Station_List[i].Website);
             }
             textWriter.WriteLine("[end]");
             textWriter.Flush();
@@ -1133,9 +1124,9 @@ namespace V_Radio_II
             Station station = this.ActiveRadiolist.Station_List[selectedIndex - 1];
             this.ActiveRadiolist.Station_List[selectedIndex - 1] = this.ActiveRadiolist.Station_List[selectedIndex];
             this.ActiveRadiolist.Station_List[selectedIndex] = station;
-            object items = this.ActiveStationList.Items[selectedIndex - 1];
+            object item = this.ActiveStationList.Items[selectedIndex - 1];
             this.ActiveStationList.Items.RemoveAt(selectedIndex - 1);
-            this.ActiveStationList.Items.Insert(selectedIndex, items);
+            this.ActiveStationList.Items.Insert(selectedIndex, item);
             this.Check_Up_Down_A_Buttons();
             this.Save_Radiolist(this.ActiveRadiolist);
         }
@@ -1146,9 +1137,9 @@ namespace V_Radio_II
             Station station = this.ActiveRadiolist.Station_List[selectedIndex];
             this.ActiveRadiolist.Station_List[selectedIndex] = this.ActiveRadiolist.Station_List[selectedIndex + 1];
             this.ActiveRadiolist.Station_List[selectedIndex + 1] = station;
-            object items = this.ActiveStationList.Items[selectedIndex + 1];
+            object item = this.ActiveStationList.Items[selectedIndex + 1];
             this.ActiveStationList.Items.RemoveAt(selectedIndex + 1);
-            this.ActiveStationList.Items.Insert(selectedIndex, items);
+            this.ActiveStationList.Items.Insert(selectedIndex, item);
             this.Check_Up_Down_A_Buttons();
             this.Save_Radiolist(this.ActiveRadiolist);
         }
@@ -1221,10 +1212,10 @@ namespace V_Radio_II
 
         private double[] Create_Frequency_Table()
         {
-            double[] array = new double[this.ActiveRadiolist.StationsCount];
+            double[] frequencies = new double[this.ActiveRadiolist.StationsCount];
             for (int i = 0; i < this.ActiveRadiolist.StationsCount; i++)
             {
-                string text = "";
+                string number = "";
                 for (int j = this.ActiveRadiolist.Station_List[i].Name.Length - 1; j >= 0; j--)
                 {
                     char c = this.ActiveRadiolist.Station_List[i].Name[j];
@@ -1232,60 +1223,60 @@ namespace V_Radio_II
                     {
                         break;
                     }
-                    text = c + text;
+                    number = c + number;
                 }
                 try
                 {
-                    array[i] = Convert.ToDouble(text);
+                    frequencies[i] = Convert.ToDouble(number);
                 }
                 catch
                 {
-                    array[i] = 0.0;
+                    frequencies[i] = 0.0;
                 }
             }
-            return array;
+            return frequencies;
         }
 
         private void Sort(SortType SType, bool Direction)
         {
-            double[] array = null;
+            double[] frequencies = null;
             if (SType == SortType.Frequency)
             {
-                array = this.Create_Frequency_Table();
+                frequencies = this.Create_Frequency_Table();
             }
-            string text = this.ActiveStationList.Text;
+            string selectedName = this.ActiveStationList.Text;
             for (int i = 0; i < this.ActiveStationList.Items.Count - 1; i++)
             {
                 for (int j = 0; j < this.ActiveStationList.Items.Count - 1; j++)
                 {
-                    bool flag = false;
+                    bool swap = false;
                     if (SType == SortType.Name)
                     {
-                        flag = this.Need_Swap(this.ActiveRadiolist.Station_List[j].Name, this.ActiveRadiolist.Station_List[j + 1].Name, Direction);
+                        swap = this.Need_Swap(this.ActiveRadiolist.Station_List[j].Name, this.ActiveRadiolist.Station_List[j + 1].Name, Direction);
                     }
                     else if (SType == SortType.Playtime)
                     {
-                        flag = this.Need_Swap(this.ActiveRadiolist.Station_List[j].PlayTime, this.ActiveRadiolist.Station_List[j + 1].PlayTime, Direction);
+                        swap = this.Need_Swap(this.ActiveRadiolist.Station_List[j].PlayTime, this.ActiveRadiolist.Station_List[j + 1].PlayTime, Direction);
                     }
                     else if (SType == SortType.Hits)
                     {
-                        flag = this.Need_Swap(this.ActiveRadiolist.Station_List[j].Hits, this.ActiveRadiolist.Station_List[j + 1].Hits, Direction);
+                        swap = this.Need_Swap(this.ActiveRadiolist.Station_List[j].Hits, this.ActiveRadiolist.Station_List[j + 1].Hits, Direction);
                     }
                     else if (SType == SortType.Rating)
                     {
-                        flag = this.Need_Swap(this.ActiveRadiolist.Station_List[j].Rating, this.ActiveRadiolist.Station_List[j + 1].Rating, Direction);
+                        swap = this.Need_Swap(this.ActiveRadiolist.Station_List[j].Rating, this.ActiveRadiolist.Station_List[j + 1].Rating, Direction);
                     }
                     else if (SType == SortType.Frequency)
                     {
-                        flag = this.Need_Swap(array[j], array[j + 1], Direction);
+                        swap = this.Need_Swap(frequencies[j], frequencies[j + 1], Direction);
                     }
-                    if (flag)
+                    if (swap)
                     {
-                        this.SwapAStations(j, array);
+                        this.SwapAStations(j, frequencies);
                     }
                 }
             }
-            this.ActiveStationList.Text = text;
+            this.ActiveStationList.Text = selectedName;
             this.Save_Radiolist(this.ActiveRadiolist);
             this.Check_Up_Down_A_Buttons();
         }
@@ -1307,56 +1298,56 @@ namespace V_Radio_II
                 if (this.ActiveRadiolist.Station_List[i] != null && File.Exists("Stations/Statistics/" + this.ActiveRadiolist.Station_List[i].Name + ".txt"))
                 {
                     TextReader textReader = new StreamReader("Stations/Statistics/" + this.ActiveRadiolist.Station_List[i].Name + ".txt");
-                    string text = "";
-                    string text2 = "";
-                    string text3 = "";
-                    string text4 = "";
-                    while ((text = textReader.ReadLine()) != null)
+                    string line = "";
+                    string playTime = "";
+                    string hits = "";
+                    string rating = "";
+                    while ((line = textReader.ReadLine()) != null)
                     {
-                        string left = "";
+                        string tag = "";
                         int j = 0;
-                        while (j + 1 < text.Length)
+                        while (j + 1 < line.Length)
                         {
-                            while (j < text.Length && text[j] != ' ')
+                            while (j < line.Length && line[j] != ' ')
                             {
-                                left += text[j++];
+                                tag += line[j++];
                             }
-                            if (left == "[playtime]")
+                            if (tag == "[playtime]")
                             {
-                                for (j++; j < text.Length && text[j] != ','; j++)
+                                for (j++; j < line.Length && line[j] != ','; j++)
                                 {
-                                    text2 += text[j];
+                                    playTime += line[j];
                                 }
                             }
-                            if (left == "[hits]")
+                            if (tag == "[hits]")
                             {
-                                for (j++; j < text.Length && text[j] != ','; j++)
+                                for (j++; j < line.Length && line[j] != ','; j++)
                                 {
-                                    text3 += text[j];
+                                    hits += line[j];
                                 }
                             }
-                            if (left == "[rating]")
+                            if (tag == "[rating]")
                             {
-                                for (j++; j < text.Length && text[j] != ','; j++)
+                                for (j++; j < line.Length && line[j] != ','; j++)
                                 {
-                                    text4 += text[j];
+                                    rating += line[j];
                                 }
                             }
                             j++;
-                            left = "";
+                            tag = "";
                         }
                     }
-                    if (text2 != "")
+                    if (playTime != "")
                     {
-                        this.ActiveRadiolist.Station_List[i].PlayTime = Convert.ToInt32(text2);
+                        this.ActiveRadiolist.Station_List[i].PlayTime = Convert.ToInt32(playTime);
                     }
-                    if (text3 != "")
+                    if (hits != "")
                     {
-                        this.ActiveRadiolist.Station_List[i].Hits = Convert.ToInt32(text3);
+                        this.ActiveRadiolist.Station_List[i].Hits = Convert.ToInt32(hits);
                     }
-                    if (text4 != "")
+                    if (rating != "")
                     {
-                        this.ActiveRadiolist.Station_List[i].Rating = Convert.ToInt32(text4);
+                        this.ActiveRadiolist.Station_List[i].Rating = Convert.ToInt32(rating);
                     }
                     textReader.Close();
                 }
@@ -1380,9 +1371,9 @@ namespace V_Radio_II
             this.ActiveRadiolist.Station_List[j + 1] = station;
             if (Freq != null)
             {
-                double num = Freq[j];
+                double frequency = Freq[j];
                 Freq[j] = Freq[j + 1];
-                Freq[j + 1] = num;
+                Freq[j + 1] = frequency;
             }
             this.ActiveStationList.Items.Insert(j + 2, this.ActiveStationList.Items[j]);
             this.ActiveStationList.Items.RemoveAt(j);
@@ -1422,52 +1413,52 @@ namespace V_Radio_II
         {
             try
             {
-                string[] array = File.ReadAllLines("Settings/Settings.ini");
-                for (int i = 0; i < array.Length; i++)
+                string[] lines = File.ReadAllLines("Settings/Settings.ini");
+                for (int i = 0; i < lines.Length; i++)
                 {
-                    if (!string.IsNullOrWhiteSpace(array[i]))
+                    if (!string.IsNullOrWhiteSpace(lines[i]))
                     {
-                        string a;
-                        if ((a = array[i]) != null)
+                        string line;
+                        if ((line = lines[i]) != null)
                         {
-                            if (!(a == "[Select on Startup]"))
+                            if (!(line == "[Select on Startup]"))
                             {
-                                if (!(a == "[Enable Statistics]"))
+                                if (!(line == "[Enable Statistics]"))
                                 {
-                                    if (!(a == "[Track Stats on Mute]"))
+                                    if (!(line == "[Track Stats on Mute]"))
                                     {
-                                        if (!(a == "[Auto Rate Stats]"))
+                                        if (!(line == "[Auto Rate Stats]"))
                                         {
-                                            if (!(a == "[Auto Connect]"))
+                                            if (!(line == "[Auto Connect]"))
                                             {
-                                                if (a == "[Show when Minimized]")
+                                                if (line == "[Show when Minimized]")
                                                 {
-                                                    this.ShowInTaskbar.Checked = Convert.ToBoolean(array[++i]);
+                                                    this.ShowInTaskbar.Checked = Convert.ToBoolean(lines[++i]);
                                                 }
                                             }
                                             else
                                             {
-                                                this.AutoConnect2Vnet.Checked = Convert.ToBoolean(array[++i]);
+                                                this.AutoConnect2Vnet.Checked = Convert.ToBoolean(lines[++i]);
                                             }
                                         }
                                         else
                                         {
-                                            this.AutoRate.Checked = Convert.ToBoolean(array[++i]);
+                                            this.AutoRate.Checked = Convert.ToBoolean(lines[++i]);
                                         }
                                     }
                                     else
                                     {
-                                        this.TrackStatsonMute.Checked = Convert.ToBoolean(array[++i]);
+                                        this.TrackStatsonMute.Checked = Convert.ToBoolean(lines[++i]);
                                     }
                                 }
                                 else
                                 {
-                                    this.EnableStatisticsTrack.Checked = Convert.ToBoolean(array[++i]);
+                                    this.EnableStatisticsTrack.Checked = Convert.ToBoolean(lines[++i]);
                                 }
                             }
                             else
                             {
-                                this.SelectLastPlayed.Checked = Convert.ToBoolean(array[++i]);
+                                this.SelectLastPlayed.Checked = Convert.ToBoolean(lines[++i]);
                             }
                         }
                     }
@@ -1546,27 +1537,15 @@ namespace V_Radio_II
 
         private void AddRlistButton_Click(object sender, EventArgs e)
         {
-            string text = "Stations/Radiolists/";
-            int num = 1;
-            while (File.Exists(string.Concat(new object[]
-			{
-				text,
-				"NewRlist",
-				num,
-				".rls"
-			})))
+            string folder = "Stations/Radiolists/";
+            int number = 1;
+            while (File.Exists(folder + "NewRlist" + number + ".rls"))
             {
-                num++;
+                number++;
             }
-            File.Create(string.Concat(new object[]
-			{
-				text,
-				"NewRlist",
-				num,
-				".rls"
-			})).Close();
+            File.Create(folder + "NewRlist" + number + ".rls").Close();
             this.Load_RadioListBox();
-            this.RadioListBox.Text = "NewRlist" + num;
+            this.RadioListBox.Text = "NewRlist" + number;
             this.RenameRlistButton_Click(null, null);
         }
 
@@ -1593,26 +1572,19 @@ namespace V_Radio_II
             }
             if (this.RadioListBox.Text != this.ActiveRadiolist.Name && this.RadioListBox.Items.IndexOf(this.RadioListBox.Text) < 0)
             {
-                DialogResult dialogResult = MessageBox.Show(string.Concat(new string[]
-				{
-					"Do you really wanna rename ",
-					this.ActiveRadiolist.Name,
-					" to ",
-					this.RadioListBox.Text,
-					" ?"
-				}), "V-Radio", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                DialogResult dialogResult = MessageBox.Show("Do you really wanna rename " + this.ActiveRadiolist.Name + " to " + this.RadioListBox.Text + " ?", "V-Radio", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (dialogResult == DialogResult.Yes)
                 {
-                    string text = this.RadioListBox.Text;
+                    string newName = this.RadioListBox.Text;
                     if (Directory.Exists("Stations/Images/" + this.ActiveRadiolist.Name))
                     {
                         Directory.Move("Stations/Images/" + this.ActiveRadiolist.Name, "Stations/Images/" + this.RadioListBox.Text);
                     }
-                    string text2 = "Stations/Radiolists/";
-                    File.Move(text2 + this.ActiveRadiolist.Name + ".rls", text2 + this.RadioListBox.Text + ".rls");
+                    string folder = "Stations/Radiolists/";
+                    File.Move(folder + this.ActiveRadiolist.Name + ".rls", folder + this.RadioListBox.Text + ".rls");
                     this.ActiveRadiolist.Name = this.RadioListBox.Text;
                     this.Load_RadioListBox();
-                    this.RadioListBox.Text = text;
+                    this.RadioListBox.Text = newName;
                 }
             }
             else if (this.RadioListBox.Text != this.ActiveRadiolist.Name)
@@ -1724,24 +1696,13 @@ namespace V_Radio_II
                 MessageBox.Show("You can't upload an empty radiolist!", "V-Radio", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
-            string text = "[rlist_starts " + this.RadioListBox.Text + "]";
+            string message = "[rlist_starts " + this.RadioListBox.Text + "]";
             for (int i = 0; i < stationsCount; i++)
             {
-                string text2 = text;
-                text = string.Concat(new string[]
-				{
-					text2,
-					"[",
-					this.ActiveRadiolist.Station_List[i].Name,
-					",",
-					this.ActiveRadiolist.Station_List[i].Stream,
-					",",
-					this.ActiveRadiolist.Station_List[i].Website,
-					"]"
-				});
+                message += "[" + this.ActiveRadiolist.Station_List[i].Name + "," + this.ActiveRadiolist.Station_List[i].Stream + "," + this.ActiveRadiolist.Station_List[i].Website + "]";
             }
-            text += "[rlist_ends]";
-            this.MainForm.client.Client.Send(this.MainForm.encoder.GetBytes(text));
+            message += "[rlist_ends]";
+            this.MainForm.client.Client.Send(this.MainForm.encoder.GetBytes(message));
             MessageBox.Show("The radiolist you selected has been successfully uploaded to the V-Net! It will become available when it's approved by the administator.", "V-Radio", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
