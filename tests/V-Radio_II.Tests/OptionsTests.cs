@@ -40,7 +40,7 @@ namespace V_Radio_II.Tests
             Field<CheckBox>(Options, "EnableStatisticsTrack").Checked = false;
             Assert.Contains("[Enable Statistics]\nFalse", File.ReadAllText("Settings/Settings.ini").Replace("\r", ""));
             Call(Options, "Reset2DefaultButton_Click", null, null);
-            Options.ShowInTaskbar.Checked = true;
+            Options.ShowInTaskbarWhileMinimized.Checked = true;
             Options.Close();
 
             Assert.True(MainForm.TrackStats && MainForm.SelectonStartup && MainForm.AutoConnectonStartup && MainForm.ShowInTaskbarWhenMinimized);

@@ -111,7 +111,7 @@ namespace V_Radio_II
 
         private ToolStripMenuItem Hits90;
 
-        public CheckBox ShowInTaskbar;
+        public CheckBox ShowInTaskbarWhileMinimized;
 
         private Button UploadRlistButton;
 
@@ -156,7 +156,7 @@ namespace V_Radio_II
             ComponentResourceManager resources = new ComponentResourceManager(typeof(Form3));
             this.Tabs = new TabControl();
             this.GeneralTab = new TabPage();
-            this.ShowInTaskbar = new CheckBox();
+            this.ShowInTaskbarWhileMinimized = new CheckBox();
             this.AutoConnect2Vnet = new CheckBox();
             this.Reset2DefaultButton = new Button();
             this.EnableStatisticsTrack = new CheckBox();
@@ -221,7 +221,7 @@ namespace V_Radio_II
             this.Tabs.Size = new Size(602, 316);
             this.Tabs.TabIndex = 0;
             // GeneralTab
-            this.GeneralTab.Controls.Add(this.ShowInTaskbar);
+            this.GeneralTab.Controls.Add(this.ShowInTaskbarWhileMinimized);
             this.GeneralTab.Controls.Add(this.AutoConnect2Vnet);
             this.GeneralTab.Controls.Add(this.Reset2DefaultButton);
             this.GeneralTab.Controls.Add(this.EnableStatisticsTrack);
@@ -235,15 +235,15 @@ namespace V_Radio_II
             this.GeneralTab.TabIndex = 0;
             this.GeneralTab.Text = "General";
             this.GeneralTab.UseVisualStyleBackColor = true;
-            // ShowInTaskbar
-            this.ShowInTaskbar.AutoSize = true;
-            this.ShowInTaskbar.Location = new Point(43, 189);
-            this.ShowInTaskbar.Name = "ShowInTaskbar";
-            this.ShowInTaskbar.Size = new Size(276, 20);
-            this.ShowInTaskbar.TabIndex = 5;
-            this.ShowInTaskbar.Text = "Show V-Radio in Taskbar while Minimized";
-            this.ShowInTaskbar.UseVisualStyleBackColor = true;
-            this.ShowInTaskbar.CheckedChanged += new EventHandler(this.ShowInTaskbar_CheckedChanged);
+            // ShowInTaskbarWhileMinimized
+            this.ShowInTaskbarWhileMinimized.AutoSize = true;
+            this.ShowInTaskbarWhileMinimized.Location = new Point(43, 189);
+            this.ShowInTaskbarWhileMinimized.Name = "ShowInTaskbarWhileMinimized";
+            this.ShowInTaskbarWhileMinimized.Size = new Size(276, 20);
+            this.ShowInTaskbarWhileMinimized.TabIndex = 5;
+            this.ShowInTaskbarWhileMinimized.Text = "Show V-Radio in Taskbar while Minimized";
+            this.ShowInTaskbarWhileMinimized.UseVisualStyleBackColor = true;
+            this.ShowInTaskbarWhileMinimized.CheckedChanged += new EventHandler(this.ShowInTaskbarWhileMinimized_CheckedChanged);
             // AutoConnect2Vnet
             this.AutoConnect2Vnet.AutoSize = true;
             this.AutoConnect2Vnet.Location = new Point(43, 163);
@@ -1433,7 +1433,7 @@ namespace V_Radio_II
                                             {
                                                 if (line == "[Show when Minimized]")
                                                 {
-                                                    this.ShowInTaskbar.Checked = Convert.ToBoolean(lines[++i]);
+                                                    this.ShowInTaskbarWhileMinimized.Checked = Convert.ToBoolean(lines[++i]);
                                                 }
                                             }
                                             else
@@ -1485,7 +1485,7 @@ namespace V_Radio_II
 				"[Auto Connect]",
 				Convert.ToString(this.AutoConnect2Vnet.Checked),
 				"[Show when Minimized]",
-				Convert.ToString(this.ShowInTaskbar.Checked)
+				Convert.ToString(this.ShowInTaskbarWhileMinimized.Checked)
 			};
             File.WriteAllLines("Settings/Settings.ini", contents);
         }
@@ -1532,7 +1532,7 @@ namespace V_Radio_II
             this.TrackStatsonMute.Checked = false;
             this.AutoRate.Checked = false;
             this.AutoConnect2Vnet.Checked = true;
-            this.ShowInTaskbar.Checked = false;
+            this.ShowInTaskbarWhileMinimized.Checked = false;
         }
 
         private void AddRlistButton_Click(object sender, EventArgs e)
@@ -1628,7 +1628,7 @@ namespace V_Radio_II
             this.MainForm.TrackonMute = this.TrackStatsonMute.Checked;
             this.MainForm.AutoRateStations = this.AutoRate.Checked;
             this.MainForm.AutoConnectonStartup = this.AutoConnect2Vnet.Checked;
-            this.MainForm.ShowInTaskbarWhenMinimized = this.ShowInTaskbar.Checked;
+            this.MainForm.ShowInTaskbarWhenMinimized = this.ShowInTaskbarWhileMinimized.Checked;
             this.MainForm.Update_Stars(this.MainForm.ActiveStation, 0);
             this.MainForm.RlistMenu.Load_Rlists();
             this.MainForm.RlistMenu.Update_Interface();
@@ -1650,7 +1650,7 @@ namespace V_Radio_II
             this.Update_Main_Form();
         }
 
-        private void ShowInTaskbar_CheckedChanged(object sender, EventArgs e)
+        private void ShowInTaskbarWhileMinimized_CheckedChanged(object sender, EventArgs e)
         {
             this.Save_Settings();
         }
